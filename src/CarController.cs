@@ -33,15 +33,15 @@ public class CarController : MonoBehaviour
         {
             gameObject.GetComponent<SpriteRenderer>().sprite = noTireLeft;
             // The separate flat tire object spawns at the car's position so the wrench can hit it
-            // on its own.
-            Instantiate(flatTireLeft, gameObject.transform.position, gameObject.transform.rotation);
+            // on its own, and rides along as the car's child.
+            Instantiate(flatTireLeft, gameObject.transform.position, gameObject.transform.rotation, gameObject.transform);
             gameObject.tag = "Tire";
         }
             
         if (state == "FlatRight")
         {
             gameObject.GetComponent<SpriteRenderer>().sprite = noTireRight;
-            Instantiate(flatTireRight, gameObject.transform.position, gameObject.transform.rotation);
+            Instantiate(flatTireRight, gameObject.transform.position, gameObject.transform.rotation, gameObject.transform);
             gameObject.tag = "Tire";
         }
 
@@ -50,6 +50,9 @@ public class CarController : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
+        // Drive along the road at the spawners' shared speed.
+        gameObject.transform.Translate(CarSpawner.speed * Time.deltaTime, 0, 0);
+
         // The fixed sprite only shows once the extinguisher has turned smoke off and set the tag;
         // a tire fix with the Animator left disabled also qualifies.
         if (!smoke.enabled && gameObject.tag == "Fixed")
