@@ -7,8 +7,7 @@ public class CarSpawner : MonoBehaviour
     private int totalCars;
     public Object car;
     /// <summary>
-    /// This is static, so it is shared by all spawners and is not reset when the scene reloads, so
-    /// the speed-up carries over into the next game.
+    /// This is static, so it is shared by all spawners; Start sets it back for each new game.
     /// </summary>
     public static float speed = 2f;
 
@@ -18,6 +17,7 @@ public class CarSpawner : MonoBehaviour
     {
         elapsedTime = 0;
         timeBetweenSpawns = 3;
+        speed = 2f;
 
         totalCars = 0;
     }

@@ -37,9 +37,10 @@ public class Randomizer : MonoBehaviour
             int randomIndex = Random.Range(0, i);
             toolPrefabs[i] = toolPrefabs[randomIndex];
             toolPrefabs[randomIndex] = current;
-            // Each tool moves to the slot matching its loop index, so newPositions needs at least
-            // as many entries as toolPrefabs.
-            current.transform.position = newPositions[i];
+            // Both swapped tools move to the slots matching their new indices, so newPositions needs
+            // at least as many entries as toolPrefabs.
+            toolPrefabs[i].transform.position = newPositions[i];
+            current.transform.position = newPositions[randomIndex];
         }
 
     }

@@ -8,7 +8,6 @@ public class GameTests
 {
     public GameTests()
     {
-        CarSpawner.speed = 2;
         Random.InitState(7);
         Program.Start();
     }
